@@ -1,0 +1,6 @@
+namespace SilverlightApplication14
+{
+    class RadTreeListView
+    {
+    }
+}
