@@ -15,9 +15,9 @@ namespace SilverlightApplication14
         #region Dependency Properties
 
         public static readonly DependencyProperty IsThreeStateProperty =
-            DependencyProperty.Register("IsThreeState", typeof(bool), typeof(GridViewCheckBoxColumn), new PropertyMetadata(true));
-        public static readonly DependencyProperty AutoSelectProperty =
-         DependencyProperty.Register("AutoSelect", typeof(bool), typeof(GridViewCheckBoxColumn), new PropertyMetadata(false));
+            DependencyProperty.Register("IsThreeState", typeof(bool), typeof(CustomGridViewCheckBoxColumn), new PropertyMetadata(true));
+        public static readonly DependencyProperty AutoSelectOnEditProperty =
+         DependencyProperty.Register("AutoSelectOnEdit", typeof(bool), typeof(CustomGridViewCheckBoxColumn), new PropertyMetadata(false));
 
         #endregion
         #region Data members
@@ -45,11 +45,11 @@ namespace SilverlightApplication14
         {
             get
             {
-                return (bool)this.GetValue(AutoSelectProperty);
+                return (bool)this.GetValue(AutoSelectOnEditProperty);
             }
             set
             {
-                this.SetValue(AutoSelectProperty, value);
+                this.SetValue(AutoSelectOnEditProperty, value);
             }
         }
         #endregion

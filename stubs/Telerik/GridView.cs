@@ -88,10 +88,6 @@ namespace Telerik.Windows.Controls
     {
     }
 
-    public class GridViewCheckBoxColumn : GridViewBoundColumnBase
-    {
-    }
-
     public static class StyleManager
     {
         static readonly DependencyProperty ThemeProperty = DependencyProperty.Register("Theme", typeof(object), typeof(StyleManager), null);
