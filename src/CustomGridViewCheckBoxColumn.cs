@@ -155,7 +155,7 @@ namespace SilverlightApplication14
                         CheckBox innerCheckBox = cell.ChildrenOfType<CheckBox>().FirstOrDefault();
                         if (innerCheckBox != null)
                         {
-                            innerCheckBox.IsChecked = innerCheckBox.IsChecked == false ? true : innerCheckBox.IsChecked == true ? false : false;
+                            innerCheckBox.IsChecked = innerCheckBox.IsChecked == false;
                         }
                     }
                     else
@@ -174,17 +174,7 @@ namespace SilverlightApplication14
 
         private static Binding CreateValueBinding(Binding dataMemberBinding, bool isEditable)
         {
-            Binding result = null;
-
-            if (isEditable)
-            {
-                result = CloneBinding(dataMemberBinding, true);
-            }
-            else
-            {
-                result = CloneBinding(dataMemberBinding, false);
-            }
-            return result;
+            return CloneBinding(dataMemberBinding, isEditable);
         }
 
         private static Binding CloneBinding(Binding source, bool forEdit)

@@ -141,7 +141,7 @@ namespace SilverlightApplication14
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return value.ToString()=="1"?false:true;
+            return value.ToString() != "1";
             
         }
 
